@@ -71,6 +71,4 @@ namespace SystemCleanup.CleanupActions
         /// </summary>
         LastWeek,
     }
-
-    public delegate void UpdateStatusEventHandler( object sender , string status );
 }
