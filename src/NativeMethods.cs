@@ -33,12 +33,12 @@ namespace SystemCleanup
                 public int SizeLow;
                 public int SizeHigh;
                 /// <summary>
-                /// FILETIME values read as 64-bit integers.
+                /// FILETIME values: two 32-bit halves, aligned to 4 bytes as in native memory.
                 /// </summary>
-                public long LastModifiedTime;
-                public long ExpireTime;
-                public long LastAccessTime;
-                public long LastSyncTime;
+                public System.Runtime.InteropServices.ComTypes.FILETIME LastModifiedTime;
+                public System.Runtime.InteropServices.ComTypes.FILETIME ExpireTime;
+                public System.Runtime.InteropServices.ComTypes.FILETIME LastAccessTime;
+                public System.Runtime.InteropServices.ComTypes.FILETIME LastSyncTime;
                 public nint HeaderInfo;
                 public int HeaderInfoSize;
                 [MarshalAs(UnmanagedType.LPWStr)]

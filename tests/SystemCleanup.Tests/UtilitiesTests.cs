@@ -1,4 +1,5 @@
 using System.Globalization;
+using System.Runtime.InteropServices;
 using SystemCleanup.CleanupActions;
 
 namespace SystemCleanup.Tests;
@@ -33,6 +34,29 @@ public class UtilitiesTests
         finally
         {
             CultureInfo.CurrentCulture = saved;
+        }
+    }
+
+    [Fact]
+    public void ACacheEntryIsReadInTheNativeLayout()
+    {
+        // The 64-bit INTERNET_CACHE_ENTRY_INFOW: the four FILETIMEs from offset 44 (LastAccessTime
+        // at 60), the header size at 88.
+        byte[] native = new byte[112];
+        BitConverter.GetBytes( 0x0123456789ABCDEFL ).CopyTo( native , 60 );
+        BitConverter.GetBytes( 9 ).CopyTo( native , 88 );
+        nint buffer = Marshal.AllocHGlobal( native.Length );
+        try
+        {
+            Marshal.Copy( native , 0 , buffer , native.Length );
+            var entry = Marshal.PtrToStructure<NativeMethods.InternetCacheEntryInfo>( buffer );
+            Assert.Equal( 0x0123456789ABCDEFL ,
+                          ( (long)entry.LastAccessTime.dwHighDateTime << 32 ) | (uint)entry.LastAccessTime.dwLowDateTime );
+            Assert.Equal( 9 , entry.HeaderInfoSize );
+        }
+        finally
+        {
+            Marshal.FreeHGlobal( buffer );
         }
     }
 }
