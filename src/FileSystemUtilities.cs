@@ -113,8 +113,8 @@ namespace SystemCleanup
 
         public static void EmptyRecycleBin()
         {
-            // SHERB_NOCONFIRMATION | SHERB_NOPROGRESSUI | SHERB_NOSOUND
-            NativeMethods.SHEmptyRecycleBin(IntPtr.Zero, null, 7u);
+            NativeMethods.SHEmptyRecycleBin(IntPtr.Zero, null,
+                NativeMethods.SHERB_NOCONFIRMATION | NativeMethods.SHERB_NOPROGRESSUI | NativeMethods.SHERB_NOSOUND);
         }
 
         /// <summary>

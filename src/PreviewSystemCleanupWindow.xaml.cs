@@ -50,8 +50,8 @@ public partial class PreviewSystemCleanupWindow : Window
         if (!canExecute)
         {
             CleanupButton.ToolTip = cleanupItem.IsApplicable
-                ? "This action requires administrator rights. Run System Cleanup as administrator to use it."
-                : "This action does not apply to this computer. It is only shown because of /ShowAllCleanupActions and will never run.";
+                ? SystemCleanupWindow.AdministratorRequiredText
+                : SystemCleanupWindow.NotApplicableText;
             // A disabled WPF control shows no tooltip unless this is set.
             ToolTipService.SetShowOnDisabled(CleanupButton, true);
         }

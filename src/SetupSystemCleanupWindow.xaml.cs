@@ -94,41 +94,41 @@ public partial class SetupSystemCleanupWindow : Window
         {
             if (FileAgeNoneRadioButton.IsChecked == true)
             {
-                return ("None");
+                return SystemCleanupConstants.FileProtectionNone;
             }
             else if (FileAgeUptimeRadioButton.IsChecked == true)
             {
-                return ("Uptime");
+                return SystemCleanupConstants.FileProtectionUptime;
             }
             else if (FileAgeWeekRadioButton.IsChecked == true)
             {
-                return ("Week");
+                return SystemCleanupConstants.FileProtectionWeek;
             }
             else
             {
                 // With no radio button checked, the getter reports Smart.
-                return ("Smart");
+                return SystemCleanupConstants.FileProtectionSmart;
             }
         }
         set
         {
             // Any value other than the four names leaves every button unchecked, which the getter
             // then reads as Smart.
-            FileAgeNoneRadioButton.IsChecked = value == "None";
-            FileAgeUptimeRadioButton.IsChecked = value == "Uptime";
-            FileAgeWeekRadioButton.IsChecked = value == "Week";
-            FileAgeSmartRadioButton.IsChecked = value == "Smart";
+            FileAgeNoneRadioButton.IsChecked = value == SystemCleanupConstants.FileProtectionNone;
+            FileAgeUptimeRadioButton.IsChecked = value == SystemCleanupConstants.FileProtectionUptime;
+            FileAgeWeekRadioButton.IsChecked = value == SystemCleanupConstants.FileProtectionWeek;
+            FileAgeSmartRadioButton.IsChecked = value == SystemCleanupConstants.FileProtectionSmart;
         }
     }
 
     public string ScanMode
     {
         // Anything but a checked All reads as Local, including no selection.
-        get => ScanModeAllRadioButton.IsChecked == true ? "All" : "Local";
+        get => ScanModeAllRadioButton.IsChecked == true ? SystemCleanupConstants.ScanDrivesAll : SystemCleanupConstants.ScanDrivesLocal;
         set
         {
-            ScanModeLocalRadioButton.IsChecked = value == "Local";
-            ScanModeAllRadioButton.IsChecked = value == "All";
+            ScanModeLocalRadioButton.IsChecked = value == SystemCleanupConstants.ScanDrivesLocal;
+            ScanModeAllRadioButton.IsChecked = value == SystemCleanupConstants.ScanDrivesAll;
         }
     }
 
@@ -152,7 +152,7 @@ public partial class SetupSystemCleanupWindow : Window
         // A check in progress is never interrupted: the button is disabled until it is done.
         CheckNowButton.IsEnabled = false;
         // SaveLastUpdateCheck may be null when the caller does not store the check time.
-        await UpdateCheck.CheckNowAsync(this, "System Cleanup", "2026-10-15", SaveLastUpdateCheck);
+        await UpdateCheck.CheckNowAsync(this, "System Cleanup", SystemCleanupWindow.CurrentVersion, SaveLastUpdateCheck);
         CheckNowButton.IsEnabled = true;
     }
 

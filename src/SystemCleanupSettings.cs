@@ -67,14 +67,15 @@ public sealed class SystemCleanupSettings
     public void ApplyDefaults()
     {
         // Recognized values stay, anything unknown falls back to the default.
-        if (Options.FileProtection is not ("None" or "Uptime" or "Week" or "Smart"))
+        if (Options.FileProtection is not (SystemCleanupConstants.FileProtectionNone or SystemCleanupConstants.FileProtectionUptime
+            or SystemCleanupConstants.FileProtectionWeek or SystemCleanupConstants.FileProtectionSmart))
         {
-            Options.FileProtection = "Smart";
+            Options.FileProtection = SystemCleanupConstants.FileProtectionSmart;
         }
 
-        if (Options.ScanDrives is not ("Local" or "All"))
+        if (Options.ScanDrives is not (SystemCleanupConstants.ScanDrivesLocal or SystemCleanupConstants.ScanDrivesAll))
         {
-            Options.ScanDrives = "Local";
+            Options.ScanDrives = SystemCleanupConstants.ScanDrivesLocal;
         }
     }
 
@@ -169,10 +170,10 @@ public sealed class SystemCleanupSettings
 public sealed class SystemCleanupOptions
 {
     [XmlAttribute("FileProtection")]
-    public string FileProtection { get; set; } = "Smart";
+    public string FileProtection { get; set; } = SystemCleanupConstants.FileProtectionSmart;
 
     [XmlAttribute("ScanDrives")]
-    public string ScanDrives { get; set; } = "Local";
+    public string ScanDrives { get; set; } = SystemCleanupConstants.ScanDrivesLocal;
 
     [XmlAttribute("ReadDirCountLocal")]
     public string ReadDirCountLocal { get; set; } = string.Empty;

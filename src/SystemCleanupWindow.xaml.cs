@@ -259,13 +259,13 @@ public partial class SystemCleanupWindow : Window
         // uses it as the progress bar maximum.
         if (!_cancelReading)
         {
-            if (_settings.Options.ScanDrives == "Local")
+            if (_settings.Options.ScanDrives == SystemCleanupConstants.ScanDrivesLocal)
             {
                 // The count is kept per drive mode, because local and all drives give very
                 // different directory totals.
                 _settings.Options.ReadDirCountLocal = _readDirIndex.ToString();
             }
-            else if (_settings.Options.ScanDrives == "All")
+            else if (_settings.Options.ScanDrives == SystemCleanupConstants.ScanDrivesAll)
             {
                 _settings.Options.ReadDirCountAll = _readDirIndex.ToString();
             }
@@ -593,8 +593,8 @@ public partial class SystemCleanupWindow : Window
         // 0 means "no baseline" for the percentage.
         ScanProgressBar.Maximum = _settings.Options.ScanDrives switch
         {
-            "Local" => ParseIntOrZero(_settings.Options.ReadDirCountLocal),
-            "All" => ParseIntOrZero(_settings.Options.ReadDirCountAll),
+            SystemCleanupConstants.ScanDrivesLocal => ParseIntOrZero(_settings.Options.ReadDirCountLocal),
+            SystemCleanupConstants.ScanDrivesAll => ParseIntOrZero(_settings.Options.ReadDirCountAll),
             _ => 0
         };
         ScanProgressBar.Value = 0;
@@ -603,7 +603,7 @@ public partial class SystemCleanupWindow : Window
             _settings.Options.FileProtection, SystemUtilities.UpTimeSeconds());
 
         _driveRootsIndex = 0;
-        _driveRoots = FileSystemUtilities.FindDrives(_settings.Options.ScanDrives == "All");
+        _driveRoots = FileSystemUtilities.FindDrives(_settings.Options.ScanDrives == SystemCleanupConstants.ScanDrivesAll);
 
         ScanNextDrive();
     }
