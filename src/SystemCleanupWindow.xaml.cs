@@ -34,7 +34,7 @@ public partial class SystemCleanupWindow : Window
     private int _readDirIndex;
     private bool _cancelReading;
     private bool _readingDiscInfo;
-    private bool _refreshCheckboxes;
+    private bool _refreshActionRows;
     private bool _suppressStatusUpdates; // while the preview dialog is open
     private bool _restartReadingAfterStop; // apply new exclusion directories/settings
     private bool _isClosing;
@@ -183,10 +183,10 @@ public partial class SystemCleanupWindow : Window
 
         // A file match only sets a flag. The icons are refreshed at most once per directory
         // instead of once per file.
-        if (_refreshCheckboxes)
+        if (_refreshActionRows)
         {
             RefreshActionRowAppearance();
-            _refreshCheckboxes = false;
+            _refreshActionRows = false;
         }
 
         _readDirIndex++;
@@ -219,7 +219,7 @@ public partial class SystemCleanupWindow : Window
 
         if (_cleanupList.CheckFile(fileName, _settings.Options.FileProtection))
         {
-            _refreshCheckboxes = true;
+            _refreshActionRows = true;
         }
     }
 
@@ -304,11 +304,11 @@ public partial class SystemCleanupWindow : Window
             // This is the number of rows per column, with the actions split over two columns
             // filled top to bottom. For example, 5 actions give 3 rows: indices 0–2 go to column 0
             // and 3–4 to column 1.
-            var columns = (int)Math.Ceiling(group.Actions.Count / 2.0);
+            var rowsPerColumn = (int)Math.Ceiling(group.Actions.Count / 2.0);
             var grid = new System.Windows.Controls.Grid();
             grid.ColumnDefinitions.Add(new System.Windows.Controls.ColumnDefinition());
             grid.ColumnDefinitions.Add(new System.Windows.Controls.ColumnDefinition());
-            for (var row = 0; row < columns; row++)
+            for (var row = 0; row < rowsPerColumn; row++)
             {
                 // Exact row height keeps the scroll content and the MaxHeight clamp consistent.
                 grid.RowDefinitions.Add(new System.Windows.Controls.RowDefinition { Height = new GridLength(ActionRowHeight) });
@@ -319,8 +319,8 @@ public partial class SystemCleanupWindow : Window
                 // Each action was added to _actionRows exactly once in the loop above, so Single
                 // finds its row. A duplicate or missing action would throw here.
                 var (_, _, _, rowBorder) = _actionRows.Single(row => row.Action == group.Actions[index]);
-                System.Windows.Controls.Grid.SetColumn(rowBorder, index / columns);
-                System.Windows.Controls.Grid.SetRow(rowBorder, index % columns);
+                System.Windows.Controls.Grid.SetColumn(rowBorder, index / rowsPerColumn);
+                System.Windows.Controls.Grid.SetRow(rowBorder, index % rowsPerColumn);
                 grid.Children.Add(rowBorder);
             }
 
@@ -535,7 +535,7 @@ public partial class SystemCleanupWindow : Window
                 {
                     MessageBox.Show(this,
                         "Not all cleanup actions succeeded:\n\n" +
-                        string.Join("\n", _cleanupList.Errors.Select(e => e.Item1.Caption + ": " + e.Item2)),
+                        string.Join("\n", _cleanupList.Errors.Select(e => e.Action.Caption + ": " + e.Message)),
                         Title, MessageBoxButton.OK, MessageBoxImage.Warning);
                 }
             }
@@ -579,7 +579,7 @@ public partial class SystemCleanupWindow : Window
 
         _cancelReading = false;
         _readingDiscInfo = true;
-        _refreshCheckboxes = true;
+        _refreshActionRows = true;
 
         SetControlsEnabled(enabled: false);
 

@@ -43,20 +43,20 @@ public static class CleanupGroups
         // A single small category stays on its own, since merging it into "Other" would only
         // rename it. For example, two categories of 1 and 2 actions merge into one "Other" group
         // of 3.
-        var smallPagesExist = smallCategories.Count >= 2;
+        var mergeSmallCategories = smallCategories.Count >= 2;
 
         var groups = new List<CleanupGroup>();
         foreach (var category in categories)
         {
             // Categories come in enum order, so the ordinary groups appear in the order the enum
             // declares them.
-            if (!smallPagesExist || !smallCategories.Contains(category))
+            if (!mergeSmallCategories || !smallCategories.Contains(category))
             {
                 groups.Add(new CleanupGroup(GetTitle(category.Key), SortByCaption(category)));
             }
         }
 
-        if (smallPagesExist)
+        if (mergeSmallCategories)
         {
             // "Other" is appended last regardless of which categories it absorbs, and its actions
             // are sorted together by caption rather than kept per category.
