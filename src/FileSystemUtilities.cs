@@ -192,7 +192,7 @@ namespace SystemCleanup
         private static bool IsCookieEntry(string url) =>
             url.Contains("Cookie", StringComparison.Ordinal);
 
-        private static System.Collections.Generic.IEnumerable<string> EnumerateInternetExplorerCacheEntries()
+        private static IEnumerable<string> EnumerateInternetExplorerCacheEntries()
         {
             var bufferSize = 0;
             // Probe call with no buffer only reports the size the first entry needs; a size of

@@ -24,7 +24,7 @@ public partial class SystemCleanupWindow : Window
 
     private readonly CleanupActionList _cleanupList = new();
     private readonly DirectoryScanner _dirReader = new();
-    private readonly List<(CleanupActionBase Action, CheckBox Check, System.Windows.Controls.Image Icon, Border Row)> _actionRows = new();
+    private readonly List<(CleanupActionBase Action, CheckBox Check, Image Icon, Border Row)> _actionRows = new();
     private readonly bool _isAdministrator = SystemUtilities.IsAdmin();
 
     // Temp directories seen during the scan; they are removed after the cleanup when empty.
@@ -71,7 +71,7 @@ public partial class SystemCleanupWindow : Window
         }
         else if (ActionIcons.Shield is { } shield)
         {
-            RestartAsAdministratorMenuItem.Icon = new System.Windows.Controls.Image
+            RestartAsAdministratorMenuItem.Icon = new Image
             {
                 Source = shield, Width = 16, Height = 16
             };
@@ -199,7 +199,7 @@ public partial class SystemCleanupWindow : Window
             : 0;
         Status1Label.Text = "Reading disk information..." + (scanPercent > 0 ? $"  ({scanPercent}%)" : string.Empty);
 
-        var dir = directory.TrimEnd(System.IO.Path.DirectorySeparatorChar);
+        var dir = directory.TrimEnd(Path.DirectorySeparatorChar);
         Status2Label.Text = dir;
 
         // Only directories under the Windows or temp directory that pass this rule are collected
@@ -305,13 +305,13 @@ public partial class SystemCleanupWindow : Window
             // filled top to bottom. For example, 5 actions give 3 rows: indices 0–2 go to column 0
             // and 3–4 to column 1.
             var rowsPerColumn = (int)Math.Ceiling(group.Actions.Count / 2.0);
-            var grid = new System.Windows.Controls.Grid();
-            grid.ColumnDefinitions.Add(new System.Windows.Controls.ColumnDefinition());
-            grid.ColumnDefinitions.Add(new System.Windows.Controls.ColumnDefinition());
+            var grid = new Grid();
+            grid.ColumnDefinitions.Add(new ColumnDefinition());
+            grid.ColumnDefinitions.Add(new ColumnDefinition());
             for (var row = 0; row < rowsPerColumn; row++)
             {
                 // Exact row height keeps the scroll content and the MaxHeight clamp consistent.
-                grid.RowDefinitions.Add(new System.Windows.Controls.RowDefinition { Height = new GridLength(ActionRowHeight) });
+                grid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(ActionRowHeight) });
             }
 
             for (var index = 0; index < group.Actions.Count; index++)
@@ -319,16 +319,16 @@ public partial class SystemCleanupWindow : Window
                 // Each action was added to _actionRows exactly once in the loop above, so Single
                 // finds its row. A duplicate or missing action would throw here.
                 var (_, _, _, rowBorder) = _actionRows.Single(row => row.Action == group.Actions[index]);
-                System.Windows.Controls.Grid.SetColumn(rowBorder, index / rowsPerColumn);
-                System.Windows.Controls.Grid.SetRow(rowBorder, index % rowsPerColumn);
+                Grid.SetColumn(rowBorder, index / rowsPerColumn);
+                Grid.SetRow(rowBorder, index % rowsPerColumn);
                 grid.Children.Add(rowBorder);
             }
 
-            CleanupGroupsPanel.Children.Add(new System.Windows.Controls.GroupBox
+            CleanupGroupsPanel.Children.Add(new GroupBox
             {
                 Header = group.Title,
                 Content = grid,
-                Background = System.Windows.Media.Brushes.Transparent,
+                Background = Brushes.Transparent,
                 Padding = new Thickness(2, 4, 2, 2),
                 Margin = new Thickness(0, 0, 0, 8),
                 ContextMenu = CreateGroupContextMenu(group)
@@ -360,12 +360,12 @@ public partial class SystemCleanupWindow : Window
         };
     }
 
-    private (CheckBox CheckBox, System.Windows.Controls.Image Icon, Border Row) CreateActionRow(CleanupActionBase action)
+    private (CheckBox CheckBox, Image Icon, Border Row) CreateActionRow(CleanupActionBase action)
     {
         var checkBox = new CheckBox { VerticalAlignment = VerticalAlignment.Center, Margin = new Thickness(4, 0, 4, 0) };
 
         // The icon is next to and right of the checkbox and left of the text.
-        var icon = new System.Windows.Controls.Image
+        var icon = new Image
         {
             Width = 16,
             Height = 16,
@@ -379,7 +379,7 @@ public partial class SystemCleanupWindow : Window
         {
             Text = action.Caption,
             VerticalAlignment = VerticalAlignment.Center,
-            Cursor = System.Windows.Input.Cursors.Hand,
+            Cursor = Cursors.Hand,
             TextTrimming = TextTrimming.CharacterEllipsis
         };
         label.MouseLeftButtonUp += (_, _) => ShowCleanupActionInfo(action);
@@ -390,7 +390,7 @@ public partial class SystemCleanupWindow : Window
         DockPanel.SetDock(icon, Dock.Left);
         content.Children.Add(icon);
 
-        var text = new DockPanel { HorizontalAlignment = System.Windows.HorizontalAlignment.Left };
+        var text = new DockPanel { HorizontalAlignment = HorizontalAlignment.Left };
         // A row that cannot execute is shown greyed out and can never be checked. The cleanup also
         // disables it through the same rule.
         var isBlocked = !CleanupRules.CanExecute(action, _isAdministrator);
@@ -398,13 +398,13 @@ public partial class SystemCleanupWindow : Window
         if (isBlocked)
         {
             checkBox.IsEnabled = false;
-            label.Foreground = System.Windows.SystemColors.GrayTextBrush;
+            label.Foreground = SystemColors.GrayTextBrush;
 
             // A shield means the execute requirement is administrator rights; inapplicable
             // actions (/ShowAllCleanupActions only) just show an explanation in the tooltip.
             if (action.IsApplicable && ActionIcons.Shield is { } shield)
             {
-                var shieldIcon = new System.Windows.Controls.Image
+                var shieldIcon = new Image
                 {
                     Source = shield,
                     Width = 16,
@@ -554,7 +554,7 @@ public partial class SystemCleanupWindow : Window
         }
     }
 
-    private async System.Threading.Tasks.Task DetermineSpecialActionsAsync()
+    private async Task DetermineSpecialActionsAsync()
     {
         await _cleanupList.DetermineCleanupNeededAsync();
         if (!_isClosing)
@@ -669,7 +669,7 @@ public partial class SystemCleanupWindow : Window
         SetChecked(_actionRows, action => action.DefaultEnabled);
     }
 
-    private static void SetChecked(IEnumerable<(CleanupActionBase Action, CheckBox Check, System.Windows.Controls.Image Icon, Border Row)> rows,
+    private static void SetChecked(IEnumerable<(CleanupActionBase Action, CheckBox Check, Image Icon, Border Row)> rows,
         Func<CleanupActionBase, bool> isChecked)
     {
         foreach (var row in rows)
@@ -706,7 +706,7 @@ public partial class SystemCleanupWindow : Window
         if (MessageBox.Show(this,
                 "Reset the selection of all cleanup actions to the defaults?\n\n" +
                 "Your own choices are forgotten, also those of actions that are not shown now.",
-                Title, MessageBoxButton.YesNo, MessageBoxImage.Question) != System.Windows.MessageBoxResult.Yes)
+                Title, MessageBoxButton.YesNo, MessageBoxImage.Question) != MessageBoxResult.Yes)
         {
             return;
         }
@@ -725,7 +725,7 @@ public partial class SystemCleanupWindow : Window
         {
             try
             {
-                totalFreeSpace += new System.IO.DriveInfo(root).AvailableFreeSpace;
+                totalFreeSpace += new DriveInfo(root).AvailableFreeSpace;
             }
             catch (Exception)
             {
