@@ -21,21 +21,13 @@ namespace SystemCleanup.CleanupActions
 		{
 			caption = "Empty Microsoft Teams cache";
 
-			string[] electronCaches = ElectronCacheMasks(ClassicTeamsDirectory);
-			// The 3 extra slots hold the new-Teams mask plus the two classic-Teams masks. If slots
-			// are added or removed, this count has to change with them.
-			string[] specifications = new string[3 + electronCaches.Length];
-			int index = 0;
-
-			specifications[index++] = Path.Combine(NewTeamsDirectory, "*");
-			// After CopyTo, index has to move past the copied block, or the next masks would
-			// overwrite the Electron entries.
-			electronCaches.CopyTo(specifications, index); index += electronCaches.Length;
-			specifications[index++] = Path.Combine(ClassicTeamsDirectory, "application cache", "Cache", "*");
-			// This is the last slot, so index is not incremented here.
-			specifications[index] = Path.Combine(ClassicTeamsDirectory, "tmp", "*");
-
-			specification = specifications;
+			specification =
+			[
+				Path.Combine(NewTeamsDirectory, "*"),
+				.. ElectronCacheMasks(ClassicTeamsDirectory),
+				Path.Combine(ClassicTeamsDirectory, "application cache", "Cache", "*"),
+				Path.Combine(ClassicTeamsDirectory, "tmp", "*"),
+			];
 			smartFileProtection = SmartFileProtection.WindowsSession;
 		}
 

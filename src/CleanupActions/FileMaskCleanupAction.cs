@@ -153,9 +153,7 @@ public abstract class FileMaskCleanupAction : CleanupActionBase
     {
         // The root is normalised so that "C:\A" and "C:\A\" both give the prefix "C:\A\", which
         // also keeps "C:\AB\x" from matching.
-        ReadOnlySpan<char> trimmed = root.TrimEnd( Path.DirectorySeparatorChar );
-        char separator = Path.DirectorySeparatorChar;
-        string prefix = string.Concat( trimmed , new ReadOnlySpan<char>( in separator ) );
+        string prefix = root.TrimEnd( Path.DirectorySeparatorChar ) + Path.DirectorySeparatorChar;
 
         foreach( string file in files.Where( f => f.StartsWith( prefix , StringComparison.OrdinalIgnoreCase ) ) )
         {
