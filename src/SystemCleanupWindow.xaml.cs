@@ -111,7 +111,7 @@ public partial class SystemCleanupWindow : Window
         {
             // In automatic mode no update check is made, because the window is disabled and closes
             // after the cleanup.
-            UpdateCheck.CheckAtStartupAsync(this, "System Cleanup", CurrentVersion,
+            _ = UpdateCheck.CheckAtStartupAsync(this, "System Cleanup", CurrentVersion,
                 _settings.LastUpdateCheck, SaveLastUpdateCheck, _settings.UpdateCheckFrequency);
         }
 
